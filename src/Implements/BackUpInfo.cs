@@ -1,0 +1,251 @@
+using DinerContracts.BindingModels;
+using DinerContracts.StoragesContracts;
+using DinerContracts.ViewModels;
+using DinerDataBaseImplement;
+using DinerDataBaseImplement.Models;
+using DinerDataModels.Enum;
+using DinerDataModels.Models;
+using Microsoft.EntityFrameworkCore;
+using ClosedXML.Excel;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+
+namespace DinerDataBaseImplement.Implements
+{
+    public class BackUpInfo : IBackUpInfo
+    {
+        private readonly DinerDatabase Context = new();
+
+        public List<string> CreateBackUp(string filePath)
+        {
+            List<string> dirInfo = new();
+            BackUpSave backUp = new()
+            {
+                Components = Context.Components.ToList(),
+                Snacks = Context.Snacks.ToList(),
+                SnackComponents = Context.SnackComponents.ToList(),
+                Clients = Context.Clients.ToList(),
+                Orders = Context.Orders.ToList(),
+                Implementers = Context.Implementers.ToList(),
+                Messages = Context.Messages.ToList()
+            };
+
+            using FileStream fs = new(filePath + "\\Backup.json", FileMode.Create);
+            JsonSerializer.Serialize(fs, backUp);
+
+            dirInfo.Add(filePath + "\\Backup.json");
+
+            if (backUp.Components.Count > 0)
+            {
+                using XLWorkbook compile = new();
+
+                //компоненты
+                var sheet = compile.Worksheets.Add("Компоненты");
+
+                sheet.Cell(1, 1).Value = "Id";
+                sheet.Cell(1, 2).Value = "Название компонента";
+                sheet.Cell(1, 3).Value = "Цена";
+                sheet.Row(1).Style.Font.SetBold();
+                int row = 2;
+                foreach (var component in backUp.Components)
+                {
+                    sheet.Cell(row, 1).Value = component.Id;
+                    sheet.Cell(row, 2).Value = component.ComponentName;
+                    sheet.Cell(row, 3).Value = component.Cost;
+                    row++;
+                }
+
+                // Блюда и их компоненты
+                sheet = compile.Worksheets.Add("Блюда с компонентами");
+
+                sheet.Cell(1, 1).Value = "Название блюда";
+                sheet.Cell(1, 2).Value = "Цена блюда";
+                sheet.Cell(1, 3).Value = "Компоненты блюда";
+                sheet.Cell(1, 4).Value = "Количество";
+                sheet.Row(1).Style.Font.SetBold();
+                row = 2;
+                foreach (var Snack in backUp.Snacks)
+                {
+                    sheet.Cell(row, 1).Value = Snack.SnackName;
+                    sheet.Cell(row, 2).Value = Snack.Price;
+                    sheet.Cell(row, 3).Value = backUp.SnackComponents.FirstOrDefault(x =>
+                    x.SnackId == Snack.Id)
+                    ?.Component.ComponentName;
+                    sheet.Cell(row, 4).Value = backUp.SnackComponents.FirstOrDefault(x =>
+                    x.SnackId == Snack.Id)
+                    ?.Count;
+                    row++;
+                    var SnackComponents = backUp.SnackComponents.Where(x => x.SnackId
+                    == Snack.Id).ToList();
+
+                    foreach (var SnackComponent in SnackComponents.Skip(1))
+                    {
+                        sheet.Cell(row, 3).Value = SnackComponent.Component.ComponentName;
+                        sheet.Cell(row, 4).Value = SnackComponent.Count;
+                        row++;
+                    }
+                }
+
+                //Первый лист заказанных блюд
+                sheet = compile.Worksheets.Add("Блюда клиентов");
+
+                sheet.Cell(1, 1).Value = "Заказчик";
+                sheet.Cell(1, 2).Value = "Сотрудник, принявщий и обработавший заказ";
+                sheet.Cell(1, 3).Value = "Название блюда";
+                sheet.Cell(1, 4).Value = "Количество";
+                sheet.Cell(1, 5).Value = "Цена";
+                sheet.Cell(1, 6).Value = "Сумма";
+                sheet.Cell(1, 7).Value = "Статус";
+                sheet.Cell(1, 8).Value = "Дата создания заказа";
+                sheet.Cell(1, 9).Value = "Дата выполнения заказа";
+                sheet.Row(1).Style.Font.SetBold();
+                row = 2;
+
+                foreach (var order in backUp.Orders)
+                {
+                    sheet.Cell(row, 1).Value = backUp.Clients.FirstOrDefault(x => x.Id == order.ClientId)?.ClientFIO;
+                    sheet.Cell(row, 2).Value = backUp.Implementers.FirstOrDefault(x => x.Id == order.ImplementerId)?.ImplementerFIO ?? "Нет";
+                    sheet.Cell(row, 3).Value = backUp.Snacks.FirstOrDefault(x => x.Id == order.SnackId)?.SnackName;
+                    sheet.Cell(row, 4).Value = order.Count;
+                    sheet.Cell(row, 5).Value = backUp.Snacks.FirstOrDefault(x => x.Id == order.SnackId)?.Price;
+                    sheet.Cell(row, 6).Value = order.Sum;
+
+                    switch (order.Status)
+                    {
+                        case OrderStatus.Принят:
+                            sheet.Cell(row, 7).Value = "Принят";
+                            break;
+                        case OrderStatus.Выполняется:
+                            sheet.Cell(row, 7).Value = "Выполняется";
+                            break;
+                        case OrderStatus.Выполнен:
+                            sheet.Cell(row, 7).Value = "Выполнен";
+                            break;
+                    }
+
+                    sheet.Cell(row, 8).Value = order.DateCreate.ToShortDateString();
+                    sheet.Cell(row, 9).Value = order.DateImplement is null ?
+                    "Нет" : ((DateTime)order.DateImplement).ToShortDateString();
+                    row++;
+                }
+
+                compile.SaveAs(filePath + "\\Backup.xlsx");
+
+                dirInfo.Add(filePath + "\\Backup.xlsx");
+            }
+
+            return dirInfo;
+        }
+
+        public void LoadBackUp(ref string json_file)
+        {
+            var text = File.ReadAllText(json_file);
+
+            try
+            {
+                var entity = System.Text.Json.JsonSerializer.Deserialize<BackUpSave>(text);
+                using (var transaction = Context.Database.BeginTransaction())
+                {
+                    foreach (var component in entity.Components)
+                    {
+                        Context.Components.Add(Component.Create(new ComponentViewModel
+                        {
+                            ComponentName = component.ComponentName,
+                            Cost = component.Cost
+                        }));
+                        Context.SaveChanges();
+                    }
+                    foreach (var client in entity.Clients)
+                    {
+                        Context.Clients.Add(new Client
+                        {
+                            ClientFIO = client.ClientFIO,
+                            Email = client.Email,
+                            Password = client.Password
+                        });
+                        Context.SaveChanges();
+                    }
+                    foreach (var impementer in entity.Implementers)
+                    {
+                        Context.Implementers.Add(new Implementer
+                        {
+                            ImplementerFIO = impementer.ImplementerFIO,
+                            Password = impementer.Password,
+                            Qualification = impementer.Qualification,
+                            WorkExperience = impementer.WorkExperience
+                        });
+                        Context.SaveChanges();
+                    }
+                    foreach (var snack in entity.Snacks)
+                    {
+                        var elem = Context.Snacks.FirstOrDefault(x => x.SnackName == snack.SnackName && x.Price == snack.Price);
+                        if (elem != null)
+                        {
+                            continue;
+                        }
+
+                        Snack _Snack = new()
+                        {
+                            SnackName = snack.SnackName,
+                            Price = snack.Price
+                        };
+
+                        Context.Snacks.Add(_Snack);
+                        Context.SaveChanges();
+
+                        foreach (var component in snack.Components)
+                        {
+                            Context.SnackComponents.Add(new SnackComponent
+                            {
+                                ComponentId = component.Component.Id,
+                                SnackId = _Snack.Id,
+                                Count = component.Count
+                            });
+                            Context.SaveChanges();
+                        }
+                    }
+
+                    foreach (var order in entity.Orders)
+                    {
+                        Context.Orders.Add(Order.Create(new OrderBindingModel
+                        {
+                            ClientId = order.ClientId,
+                            ImplementerId = order.ImplementerId,
+                            SnackId = order.SnackId,
+                            Count = order.Count,
+                            Sum = order.Sum,
+                            Status = order.Status,
+                            DateCreate = order.DateCreate,
+                            DateImplement = order.DateImplement
+                        }));
+                        Context.SaveChanges();
+                    }
+                    foreach (var message in entity.Messages)
+                    {
+                        Context.Messages.Add(new MessageInfo
+                        {
+                            MessageId = message.MessageId,
+                            ClientId = message.ClientId,
+                            SenderName = message.SenderName,
+                            Body = message.Body,
+                            DateDelivery = message.DateDelivery,
+                            Subject = message.Subject
+                        });
+                        Context.SaveChanges();
+                    }
+                    transaction.Commit();
+                }
+            }
+            catch (Exception ex)
+            {
+
+                throw new Exception($"Ошибка при загрузке резервной копии {ex.Message}");
+            }
+        }
+    }
+
+}
