@@ -19,6 +19,8 @@ namespace DinerDataBaseImplement
                 _dependencyManager.RegisterType<IOrderStorage, OrderStorage>();
                 _dependencyManager.RegisterType<ISnackStorage, SnackStorage>();
                 _dependencyManager.RegisterType<IBackUpInfo, BackUpInfo>();
+                using var context = new DinerDatabase();
+                context.Database.EnsureCreated();
             }
         }
     }

@@ -10,7 +10,9 @@ namespace DinerDataBaseImplement
         {
             if (!optionsBuilder.IsConfigured)
             {
-                optionsBuilder.UseSqlServer(@"Data Source=localhost\SQLEXPRESS;Initial Catalog=DinerDatabase;Integrated Security=True;MultipleActiveResultSets=True;;TrustServerCertificate=True");
+                // PostgreSQL stands in for SQL Server Express, which can't run here
+                AppContext.SetSwitch("Npgsql.EnableLegacyTimestampBehavior", true);
+                optionsBuilder.UseNpgsql("Host=localhost;Database=DinerDatabase;Username=postgres;Password=postgres");
             }
             base.OnConfiguring(optionsBuilder);
         }

@@ -42,7 +42,7 @@ namespace DinerDataBaseImplement.Models
 
             return new()
             {
-                Id = model.Id,
+                Id = model.Id ?? 0,
                 ClientFIO = model.ClientFIO,
                 Email = model.Email,
                 Password = model.Password

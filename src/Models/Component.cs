@@ -35,7 +35,7 @@ namespace DinerDataBaseImplement.Models
 
             return new()
             {
-                Id = model.Id,
+                Id = model.Id ?? 0,
                 ComponentName = model.ComponentName,
                 Cost = model.Cost
             };

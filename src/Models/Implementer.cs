@@ -43,7 +43,7 @@ namespace DinerDataBaseImplement.Models
 
             return new()
             {
-                Id = model.Id,
+                Id = model.Id ?? 0,
                 Password = model.Password,
                 ImplementerFIO = model.ImplementerFIO,
                 Qualification = model.Qualification,
@@ -70,7 +70,7 @@ namespace DinerDataBaseImplement.Models
                 return;
             }
 
-            Id = model.Id;
+            Id = model.Id ?? 0;
             Password = model.Password;
             ImplementerFIO = model.ImplementerFIO;
             Qualification = model.Qualification;

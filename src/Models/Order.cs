@@ -61,9 +61,9 @@ namespace DinerDataBaseImplement.Models
 
             return new()
             {
-                Id = model.Id,
+                Id = model.Id ?? 0,
                 SnackId = model.SnackId,
-                ClientId = model.ClientId,
+                ClientId = model.ClientId ?? 0,
                 ImplementerId = model.ImplementerId,
                 Count = model.Count,
                 Sum = model.Sum,

@@ -49,7 +49,7 @@ namespace DinerDataBaseImplement.Models
         {
             return new()
             {
-                Id = model.Id,
+                Id = model.Id ?? 0,
                 SnackName = model.SnackName,
                 Price = model.Price,
                 Components = model.SnackComponents.Select(x => new

@@ -1,0 +1,8 @@
+namespace DinerContracts.DI
+{
+    public interface IImplementationExtension
+    {
+        int Priority { get; }
+        void RegisterServices();
+    }
+}

@@ -1,0 +1,14 @@
+using DinerDataModels.Models;
+
+namespace DinerContracts.ViewModels
+{
+    public class MessageInfoViewModel : IMessageInfoModel
+    {
+        public string MessageId { get; set; } = string.Empty;
+        public int? ClientId { get; set; }
+        public string SenderName { get; set; } = string.Empty;
+        public DateTime DateDelivery { get; set; }
+        public string Subject { get; set; } = string.Empty;
+        public string Body { get; set; } = string.Empty;
+    }
+}

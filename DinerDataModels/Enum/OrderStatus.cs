@@ -1,0 +1,9 @@
+namespace DinerDataModels.Enum
+{
+    public enum OrderStatus
+    {
+        Принят,
+        Выполняется,
+        Выполнен
+    }
+}
