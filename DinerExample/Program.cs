@@ -34,3 +34,11 @@ foreach (var i in implementers.GetFullList())
     Console.WriteLine($"Исполнитель {i.Id}: {i.ImplementerFIO}");
 foreach (var o in orders.GetFullList())
     Console.WriteLine($"Заказ {o.Id}: {o.SnackName} x{o.Count} для {o.ClientFIO}, исполнитель {o.ImplementerFIO}, {o.Status}, {o.Sum}, {o.DateCreate}");
+
+// Given a folder, also write the backup there.
+if (args.Length > 0)
+{
+    Directory.CreateDirectory(args[0]);
+    foreach (var path in DependencyManager.Instance.Resolve<IBackUpInfo>().CreateBackUp(args[0]))
+        Console.WriteLine($"Резервная копия: {path}");
+}

@@ -12,7 +12,9 @@ namespace DinerTests
     // Each test starts on an empty database, made anew by the plug-in's RegisterServices, as a host calls it.
     public class StorageTests
     {
-        public StorageTests()
+        public StorageTests() => EmptyDatabase();
+
+        private static void EmptyDatabase()
         {
             using (var context = new DinerDatabase())
             {
@@ -152,6 +154,51 @@ namespace DinerTests
             var second = storage.GetElement(new MessageInfoBindingModel { MessageId = "m2" })!;
             Assert.Equal(("Реклама", (int?)null), (second.Subject, second.ClientId));
             Assert.Equal(2, storage.GetFullList().Count);
+        }
+
+        [Fact]
+        public void BackUp_CreateThenLoadIntoEmptyDatabase()
+        {
+            var bread = AddComponent("Хлеб", 20);
+            var cheese = AddComponent("Сыр", 50);
+            Resolve<IComponentStorage>().Update(new ComponentBindingModel { Id = bread.Id, ComponentName = "Батон", Cost = 25 });
+            var snack = Resolve<ISnackStorage>().Insert(new SnackBindingModel
+            {
+                SnackName = "Бутерброд",
+                Price = 90,
+                SnackComponents = new() { [bread.Id] = (bread, 1), [cheese.Id] = (cheese, 2) }
+            })!;
+            var client = Resolve<IClientStorage>().Insert(new ClientBindingModel { ClientFIO = "Иванов Иван", Email = "ivanov@example.com", Password = "1" })!;
+            var cook = Resolve<IImplementerStorage>().Insert(new ImplementerBindingModel { ImplementerFIO = "Повар Пётр", Password = "2", WorkExperience = 3, Qualification = 4 })!;
+            Resolve<IOrderStorage>().Insert(new OrderBindingModel
+            {
+                SnackId = snack.Id, ClientId = client.Id, ImplementerId = cook.Id, Count = 2, Sum = 180,
+                Status = OrderStatus.Выполнен, DateCreate = new DateTime(2026, 12, 1, 10, 0, 0), DateImplement = new DateTime(2026, 12, 1, 11, 0, 0)
+            });
+            Resolve<IMessageInfoStorage>().Insert(new MessageInfoBindingModel { MessageId = "m1", SenderName = "ivanov@example.com", Subject = "Заказ", Body = "Спасибо", DateDelivery = new DateTime(2026, 12, 2) });
+            var folder = Directory.CreateTempSubdirectory().FullName;
+
+            var files = Resolve<IBackUpInfo>().CreateBackUp(folder);
+
+            Assert.Equal(new[] { Path.Combine(folder, "Backup.json"), Path.Combine(folder, "Backup.xlsx") }, files);
+            Assert.All(files, file => Assert.True(File.Exists(file)));
+
+            EmptyDatabase();
+            var json = files[0];
+            Resolve<IBackUpInfo>().LoadBackUp(ref json);
+
+            Assert.Equal(new[] { ("Батон", 25.0), ("Сыр", 50.0) }, Resolve<IComponentStorage>().GetFullList().OrderBy(x => x.Id).Select(x => (x.ComponentName, x.Cost)));
+            var restoredSnack = Assert.Single(Resolve<ISnackStorage>().GetFullList());
+            Assert.Equal(("Бутерброд", 90.0, "Батон x1, Сыр x2"), (restoredSnack.SnackName, restoredSnack.Price, Describe(restoredSnack)));
+            var restoredClient = Assert.Single(Resolve<IClientStorage>().GetFullList());
+            Assert.Equal(("Иванов Иван", "ivanov@example.com", "1"), (restoredClient.ClientFIO, restoredClient.Email, restoredClient.Password));
+            var restoredCook = Assert.Single(Resolve<IImplementerStorage>().GetFullList());
+            Assert.Equal(("Повар Пётр", "2", 3, 4), (restoredCook.ImplementerFIO, restoredCook.Password, restoredCook.WorkExperience, restoredCook.Qualification));
+            var order = Assert.Single(Resolve<IOrderStorage>().GetFullList());
+            Assert.Equal(("Бутерброд", "Иванов Иван", "Повар Пётр", 2, 180.0, OrderStatus.Выполнен), (order.SnackName, order.ClientFIO, order.ImplementerFIO, order.Count, order.Sum, order.Status));
+            Assert.Equal((new DateTime(2026, 12, 1, 10, 0, 0), (DateTime?)new DateTime(2026, 12, 1, 11, 0, 0)), (order.DateCreate, order.DateImplement));
+            var message = Assert.Single(Resolve<IMessageInfoStorage>().GetFullList());
+            Assert.Equal(("m1", restoredClient.Id, "Заказ", "Спасибо"), (message.MessageId, message.ClientId, message.Subject, message.Body));
         }
     }
 }

@@ -25,19 +25,19 @@ namespace DinerDataBaseImplement.Implements
             List<string> dirInfo = new();
             BackUpSave backUp = new()
             {
-                Components = Context.Components.ToList(),
-                Snacks = Context.Snacks.ToList(),
+                Components = Context.Components.OrderBy(x => x.Id).ToList(),
+                Snacks = Context.Snacks.OrderBy(x => x.Id).ToList(),
                 SnackComponents = Context.SnackComponents.ToList(),
-                Clients = Context.Clients.ToList(),
+                Clients = Context.Clients.OrderBy(x => x.Id).ToList(),
                 Orders = Context.Orders.ToList(),
-                Implementers = Context.Implementers.ToList(),
+                Implementers = Context.Implementers.OrderBy(x => x.Id).ToList(),
                 Messages = Context.Messages.ToList()
             };
 
-            using FileStream fs = new(filePath + "\\Backup.json", FileMode.Create);
+            using FileStream fs = new(Path.Combine(filePath, "Backup.json"), FileMode.Create);
             JsonSerializer.Serialize(fs, backUp);
 
-            dirInfo.Add(filePath + "\\Backup.json");
+            dirInfo.Add(Path.Combine(filePath, "Backup.json"));
 
             if (backUp.Components.Count > 0)
             {
@@ -133,9 +133,9 @@ namespace DinerDataBaseImplement.Implements
                     row++;
                 }
 
-                compile.SaveAs(filePath + "\\Backup.xlsx");
+                compile.SaveAs(Path.Combine(filePath, "Backup.xlsx"));
 
-                dirInfo.Add(filePath + "\\Backup.xlsx");
+                dirInfo.Add(Path.Combine(filePath, "Backup.xlsx"));
             }
 
             return dirInfo;

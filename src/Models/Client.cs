@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Runtime.Serialization;
+using System.Text.Json.Serialization;
 
 namespace DinerDataBaseImplement.Models
 {
@@ -28,9 +29,11 @@ namespace DinerDataBaseImplement.Models
         public string Password { get; set; } = string.Empty;
 
         [ForeignKey("ClientId")]
+        [JsonIgnore]
         public virtual List<Order> Orders { get; set; } = new();
 
         [ForeignKey("ClientId")]
+        [JsonIgnore]
         public virtual List<MessageInfo> MessageInfos { get; set; } = new();
 
         public static Client Create(ClientBindingModel? model)

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Runtime.Serialization;
+using System.Text.Json.Serialization;
 
 namespace DinerDataBaseImplement.Models
 {
@@ -13,10 +14,12 @@ namespace DinerDataBaseImplement.Models
     public class Component : IComponentModel
     {
         [DataMember]
+        [JsonInclude]
         public int Id { get; private set; }
 
         [Required]
         [DataMember]
+        [JsonInclude]
         public string ComponentName { get; private set; } = string.Empty;
 
         [Required]
@@ -24,6 +27,7 @@ namespace DinerDataBaseImplement.Models
         public double Cost { get; set; }
 
         [ForeignKey("ComponentId")]
+        [JsonIgnore]
         public virtual List<SnackComponent> SnackComponents { get; set; } = new();
 
         public static Component Create(ComponentBindingModel? model)

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Runtime.Serialization;
+using System.Text.Json.Serialization;
 
 namespace DinerDataBaseImplement.Models
 {
@@ -32,6 +33,7 @@ namespace DinerDataBaseImplement.Models
         public int Qualification { get; set; }
 
         [ForeignKey("ImplementerId")]
+        [JsonIgnore]
         public virtual List<Order> Orders { get; set; } = new();
 
         public static Implementer Create(ImplementerBindingModel? model)

@@ -7,6 +7,7 @@ using System;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Text.Json.Serialization;
 
 namespace DinerDataBaseImplement.Models
 {
@@ -14,36 +15,45 @@ namespace DinerDataBaseImplement.Models
     public class Order : IOrderModel
     {
         [DataMember]
+        [JsonInclude]
         public int Id { get; private set; }
 
         [Required]
         [DataMember]
+        [JsonInclude]
         public int ClientId { get; private set; }
 
         [DataMember]
+        [JsonInclude]
         public int? ImplementerId { get; private set; }
 
         [Required]
         [DataMember]
+        [JsonInclude]
         public int SnackId { get; private set; }
 
         [Required]
         [DataMember]
+        [JsonInclude]
         public int Count { get; private set; }
 
         [Required]
         [DataMember]
+        [JsonInclude]
         public double Sum { get; private set; }
 
         [Required]
         [DataMember]
+        [JsonInclude]
         public OrderStatus Status { get; private set; }
 
         [Required]
         [DataMember]
+        [JsonInclude]
         public DateTime DateCreate { get; private set; }
 
         [DataMember]
+        [JsonInclude]
         public DateTime? DateImplement { get; private set; }
 
         public virtual Snack Snack { set; get; }

@@ -8,6 +8,7 @@ using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Linq;
 using System.Runtime.Serialization;
+using System.Text.Json.Serialization;
 
 namespace DinerDataBaseImplement.Models
 {
@@ -43,6 +44,7 @@ namespace DinerDataBaseImplement.Models
         public virtual List<SnackComponent> Components { get; set; } = new();
 
         [ForeignKey("SnackId")]
+        [JsonIgnore]
         public virtual List<Order> Orders { get; set; } = new();
 
         public static Snack Create(DinerDatabase context, SnackBindingModel model)

@@ -1,6 +1,7 @@
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Runtime.Serialization;
+using System.Text.Json.Serialization;
 
 namespace DinerDataBaseImplement.Models
 {
@@ -18,8 +19,9 @@ namespace DinerDataBaseImplement.Models
         [Required]
         public int Count { get; set; }
 
-        public virtual Component Component { get; set; } = new();
+        public virtual Component Component { get; set; }
 
-        public virtual Snack Snack { get; set; } = new();
+        [JsonIgnore]
+        public virtual Snack Snack { get; set; }
     }
 }
