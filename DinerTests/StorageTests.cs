@@ -76,6 +76,34 @@ namespace DinerTests
         }
 
         [Fact]
+        public void Snacks_EditDropsChangesAndAddsComponents()
+        {
+            var storage = Resolve<ISnackStorage>();
+            var bread = AddComponent("Хлеб", 20);
+            var cheese = AddComponent("Сыр", 50);
+            var ham = AddComponent("Ветчина", 70);
+            var snack = storage.Insert(new SnackBindingModel
+            {
+                SnackName = "Бутерброд",
+                Price = 90,
+                SnackComponents = new() { [bread.Id] = (bread, 1), [cheese.Id] = (cheese, 2) }
+            })!;
+
+            var updated = storage.Update(new SnackBindingModel
+            {
+                Id = snack.Id,
+                SnackName = "Бутерброд с ветчиной",
+                Price = 120,
+                SnackComponents = new() { [cheese.Id] = (cheese, 5), [ham.Id] = (ham, 3) }
+            });
+
+            Assert.NotNull(updated);
+            Assert.Equal("Бутерброд с ветчиной", updated.SnackName);
+            Assert.Equal("Сыр x5, Ветчина x3", Describe(updated));
+            Assert.Equal("Сыр x5, Ветчина x3", Describe(storage.GetElement(new SnackBindingModel { Id = snack.Id })!));
+        }
+
+        [Fact]
         public void Clients_AddEditFindFilterDelete()
         {
             var storage = Resolve<IClientStorage>();
@@ -128,7 +156,7 @@ namespace DinerTests
             Assert.Null(order.ImplementerFIO);
 
             var updated = storage.Update(new OrderBindingModel { Id = order.Id, Status = OrderStatus.Выполняется, ImplementerId = cook.Id })!;
-            Assert.Equal((OrderStatus.Выполняется, 80.0, cook.Id), (updated.Status, updated.Sum, updated.ImplementerId));
+            Assert.Equal((OrderStatus.Выполняется, 80.0, "Повар Пётр"), (updated.Status, updated.Sum, updated.ImplementerFIO));
 
             Assert.Equal(new[] { order.Id }, storage.GetFilteredList(new OrderBindingModel { ClientId = ivanov.Id }).Select(x => x.Id));
             Assert.Equal(new[] { order.Id }, storage.GetFilteredList(new OrderBindingModel { ImplementerId = cook.Id }).Select(x => x.Id));

@@ -84,7 +84,7 @@ namespace DinerDataBaseImplement.Implements
             {
                 element.Update(model);
                 context.SaveChanges();
-                return element.GetViewModel;
+                return GetElement(new OrderBindingModel { Id = element.Id });
             }
 
             return null;

@@ -88,7 +88,7 @@ namespace DinerDataBaseImplement.Models
                 context.SaveChanges();
 
                 //если в модели пришла запись компонента, которая есть в БД, обновляем количество в БД
-                foreach (var updateComponent in snackComponents)
+                foreach (var updateComponent in snackComponents.Where(rec => model.SnackComponents.ContainsKey(rec.ComponentId)))
                 {
                     updateComponent.Count = model.SnackComponents
                    [updateComponent.ComponentId].Item2;
