@@ -28,6 +28,14 @@ namespace DinerTests
         private static ComponentViewModel AddComponent(string name, double cost) =>
             Resolve<IComponentStorage>().Insert(new ComponentBindingModel { ComponentName = name, Cost = cost })!;
 
+        private static SnackViewModel AddSandwich(ComponentViewModel bread, ComponentViewModel cheese) =>
+            Resolve<ISnackStorage>().Insert(new SnackBindingModel
+            {
+                SnackName = "Бутерброд",
+                Price = 90,
+                SnackComponents = new() { [bread.Id] = (bread, 1), [cheese.Id] = (cheese, 2) }
+            })!;
+
         private static string Describe(SnackViewModel snack) =>
             string.Join(", ", snack.SnackComponents.OrderBy(x => x.Key).Select(x => $"{x.Value.Item1.ComponentName} x{x.Value.Item2}"));
 
@@ -57,12 +65,7 @@ namespace DinerTests
             var cheese = AddComponent("Сыр", 50);
 
             Assert.Null(storage.Insert(new SnackBindingModel { SnackName = "Пусто", SnackComponents = new() { [999] = (new ComponentViewModel(), 1) } }));
-            var snack = storage.Insert(new SnackBindingModel
-            {
-                SnackName = "Бутерброд",
-                Price = 90,
-                SnackComponents = new() { [bread.Id] = (bread, 1), [cheese.Id] = (cheese, 2) }
-            })!;
+            var snack = AddSandwich(bread, cheese);
             storage.Insert(new SnackBindingModel { SnackName = "Гренки", Price = 40, SnackComponents = new() { [bread.Id] = (bread, 3) } });
 
             var stored = storage.GetElement(new SnackBindingModel { Id = snack.Id })!;
@@ -82,12 +85,7 @@ namespace DinerTests
             var bread = AddComponent("Хлеб", 20);
             var cheese = AddComponent("Сыр", 50);
             var ham = AddComponent("Ветчина", 70);
-            var snack = storage.Insert(new SnackBindingModel
-            {
-                SnackName = "Бутерброд",
-                Price = 90,
-                SnackComponents = new() { [bread.Id] = (bread, 1), [cheese.Id] = (cheese, 2) }
-            })!;
+            var snack = AddSandwich(bread, cheese);
 
             var updated = storage.Update(new SnackBindingModel
             {
@@ -190,12 +188,7 @@ namespace DinerTests
             var bread = AddComponent("Хлеб", 20);
             var cheese = AddComponent("Сыр", 50);
             Resolve<IComponentStorage>().Update(new ComponentBindingModel { Id = bread.Id, ComponentName = "Батон", Cost = 25 });
-            var snack = Resolve<ISnackStorage>().Insert(new SnackBindingModel
-            {
-                SnackName = "Бутерброд",
-                Price = 90,
-                SnackComponents = new() { [bread.Id] = (bread, 1), [cheese.Id] = (cheese, 2) }
-            })!;
+            var snack = AddSandwich(bread, cheese);
             var client = Resolve<IClientStorage>().Insert(new ClientBindingModel { ClientFIO = "Иванов Иван", Email = "ivanov@example.com", Password = "1" })!;
             var cook = Resolve<IImplementerStorage>().Insert(new ImplementerBindingModel { ImplementerFIO = "Повар Пётр", Password = "2", WorkExperience = 3, Qualification = 4 })!;
             Resolve<IOrderStorage>().Insert(new OrderBindingModel
