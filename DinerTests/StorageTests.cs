@@ -183,7 +183,7 @@ namespace DinerTests
         }
 
         [Fact]
-        public void BackUp_CreateThenLoadIntoEmptyDatabase()
+        public void BackUp_CreateThenLoadTwiceBesideOtherRows()
         {
             var bread = AddComponent("Хлеб", 20);
             var cheese = AddComponent("Сыр", 50);
@@ -205,16 +205,22 @@ namespace DinerTests
             Assert.All(files, file => Assert.True(File.Exists(file)));
 
             EmptyDatabase();
+            var salt = AddComponent("Соль", 5);
+            Resolve<ISnackStorage>().Insert(new SnackBindingModel { SnackName = "Гренки", Price = 40, SnackComponents = new() { [salt.Id] = (salt, 1) } });
+            Resolve<IClientStorage>().Insert(new ClientBindingModel { ClientFIO = "Петров Пётр", Email = "petrov@example.com" });
+            Resolve<IImplementerStorage>().Insert(new ImplementerBindingModel { ImplementerFIO = "Официант Олег" });
             var json = files[0];
             Resolve<IBackUpInfo>().LoadBackUp(ref json);
+            Resolve<IBackUpInfo>().LoadBackUp(ref json);
 
-            Assert.Equal(new[] { ("Батон", 25.0), ("Сыр", 50.0) }, Resolve<IComponentStorage>().GetFullList().OrderBy(x => x.Id).Select(x => (x.ComponentName, x.Cost)));
-            var restoredSnack = Assert.Single(Resolve<ISnackStorage>().GetFullList());
-            Assert.Equal(("Бутерброд", 90.0, "Батон x1, Сыр x2"), (restoredSnack.SnackName, restoredSnack.Price, Describe(restoredSnack)));
-            var restoredClient = Assert.Single(Resolve<IClientStorage>().GetFullList());
+            Assert.Equal(new[] { ("Соль", 5.0), ("Батон", 25.0), ("Сыр", 50.0) }, Resolve<IComponentStorage>().GetFullList().OrderBy(x => x.Id).Select(x => (x.ComponentName, x.Cost)));
+            Assert.Equal(new[] { ("Гренки", 40.0, "Соль x1"), ("Бутерброд", 90.0, "Батон x1, Сыр x2") },
+                Resolve<ISnackStorage>().GetFullList().OrderBy(x => x.Id).Select(x => (x.SnackName, x.Price, Describe(x))));
+            var restoredClient = Resolve<IClientStorage>().GetFullList().OrderBy(x => x.Id).Last();
             Assert.Equal(("Иванов Иван", "ivanov@example.com", "1"), (restoredClient.ClientFIO, restoredClient.Email, restoredClient.Password));
-            var restoredCook = Assert.Single(Resolve<IImplementerStorage>().GetFullList());
-            Assert.Equal(("Повар Пётр", "2", 3, 4), (restoredCook.ImplementerFIO, restoredCook.Password, restoredCook.WorkExperience, restoredCook.Qualification));
+            Assert.Equal(2, Resolve<IClientStorage>().GetFullList().Count);
+            Assert.Equal(new[] { ("Официант Олег", "", 0, 0), ("Повар Пётр", "2", 3, 4) },
+                Resolve<IImplementerStorage>().GetFullList().OrderBy(x => x.Id).Select(x => (x.ImplementerFIO, x.Password, x.WorkExperience, x.Qualification)));
             var order = Assert.Single(Resolve<IOrderStorage>().GetFullList());
             Assert.Equal(("Бутерброд", "Иванов Иван", "Повар Пётр", 2, 180.0, OrderStatus.Выполнен), (order.SnackName, order.ClientFIO, order.ImplementerFIO, order.Count, order.Sum, order.Status));
             Assert.Equal((new DateTime(2026, 12, 1, 10, 0, 0), (DateTime?)new DateTime(2026, 12, 1, 11, 0, 0)), (order.DateCreate, order.DateImplement));

@@ -150,58 +150,70 @@ namespace DinerDataBaseImplement.Implements
                 var entity = System.Text.Json.JsonSerializer.Deserialize<BackUpSave>(text);
                 using (var transaction = Context.Database.BeginTransaction())
                 {
+                    // Id в копии -> Id в базе: записи получают новые Id, а уже имеющиеся не дублируются
+                    Dictionary<int, int> componentIds = new(), clientIds = new(), implementerIds = new(), snackIds = new();
                     foreach (var component in entity.Components)
                     {
-                        Context.Components.Add(Component.Create(new ComponentViewModel
+                        var newComponent = Context.Components.FirstOrDefault(x => x.ComponentName == component.ComponentName && x.Cost == component.Cost)
+                            ?? Context.Components.Add(Component.Create(new ComponentViewModel
                         {
                             ComponentName = component.ComponentName,
                             Cost = component.Cost
-                        }));
+                        })).Entity;
                         Context.SaveChanges();
+                        componentIds[component.Id] = newComponent.Id;
                     }
                     foreach (var client in entity.Clients)
                     {
-                        Context.Clients.Add(new Client
+                        var newClient = Context.Clients.FirstOrDefault(x => x.ClientFIO == client.ClientFIO && x.Email == client.Email)
+                            ?? Context.Clients.Add(new Client
                         {
                             ClientFIO = client.ClientFIO,
                             Email = client.Email,
                             Password = client.Password
-                        });
+                        }).Entity;
                         Context.SaveChanges();
+                        clientIds[client.Id] = newClient.Id;
                     }
                     foreach (var impementer in entity.Implementers)
                     {
-                        Context.Implementers.Add(new Implementer
+                        var newImplementer = Context.Implementers.FirstOrDefault(x => x.ImplementerFIO == impementer.ImplementerFIO && x.Password == impementer.Password)
+                            ?? Context.Implementers.Add(new Implementer
                         {
                             ImplementerFIO = impementer.ImplementerFIO,
                             Password = impementer.Password,
                             Qualification = impementer.Qualification,
                             WorkExperience = impementer.WorkExperience
-                        });
+                        }).Entity;
                         Context.SaveChanges();
+                        implementerIds[impementer.Id] = newImplementer.Id;
                     }
                     foreach (var snack in entity.Snacks)
                     {
                         var elem = Context.Snacks.FirstOrDefault(x => x.SnackName == snack.SnackName && x.Price == snack.Price);
                         if (elem != null)
                         {
+                            snackIds[snack.Id] = elem.Id;
                             continue;
                         }
 
                         Snack _Snack = new()
                         {
+                            // как в SnackStorage.Insert, который задаёт Id сам
+                            Id = Context.Snacks.Select(x => x.Id).DefaultIfEmpty().Max() + 1,
                             SnackName = snack.SnackName,
                             Price = snack.Price
                         };
 
                         Context.Snacks.Add(_Snack);
                         Context.SaveChanges();
+                        snackIds[snack.Id] = _Snack.Id;
 
                         foreach (var component in snack.Components)
                         {
                             Context.SnackComponents.Add(new SnackComponent
                             {
-                                ComponentId = component.Component.Id,
+                                ComponentId = componentIds[component.Component.Id],
                                 SnackId = _Snack.Id,
                                 Count = component.Count
                             });
@@ -211,11 +223,16 @@ namespace DinerDataBaseImplement.Implements
 
                     foreach (var order in entity.Orders)
                     {
+                        if (Context.Orders.Any(x => x.ClientId == clientIds[order.ClientId] && x.SnackId == snackIds[order.SnackId] && x.DateCreate == order.DateCreate))
+                        {
+                            continue;
+                        }
+
                         Context.Orders.Add(Order.Create(new OrderBindingModel
                         {
-                            ClientId = order.ClientId,
-                            ImplementerId = order.ImplementerId,
-                            SnackId = order.SnackId,
+                            ClientId = clientIds[order.ClientId],
+                            ImplementerId = order.ImplementerId is null ? null : implementerIds[order.ImplementerId.Value],
+                            SnackId = snackIds[order.SnackId],
                             Count = order.Count,
                             Sum = order.Sum,
                             Status = order.Status,
@@ -226,10 +243,15 @@ namespace DinerDataBaseImplement.Implements
                     }
                     foreach (var message in entity.Messages)
                     {
+                        if (Context.Messages.Any(x => x.MessageId == message.MessageId))
+                        {
+                            continue;
+                        }
+
                         Context.Messages.Add(new MessageInfo
                         {
                             MessageId = message.MessageId,
-                            ClientId = message.ClientId,
+                            ClientId = message.ClientId is null ? null : clientIds[message.ClientId.Value],
                             SenderName = message.SenderName,
                             Body = message.Body,
                             DateDelivery = message.DateDelivery,
