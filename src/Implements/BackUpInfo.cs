@@ -41,10 +41,10 @@ namespace DinerDataBaseImplement.Implements
 
             if (backUp.Components.Count > 0)
             {
-                using XLWorkbook compile = new();
+                using XLWorkbook workbook = new();
 
                 //компоненты
-                var sheet = compile.Worksheets.Add("Компоненты");
+                var sheet = workbook.Worksheets.Add("Компоненты");
 
                 sheet.Cell(1, 1).Value = "Id";
                 sheet.Cell(1, 2).Value = "Название компонента";
@@ -60,7 +60,7 @@ namespace DinerDataBaseImplement.Implements
                 }
 
                 // Блюда и их компоненты
-                sheet = compile.Worksheets.Add("Блюда с компонентами");
+                sheet = workbook.Worksheets.Add("Блюда с компонентами");
 
                 sheet.Cell(1, 1).Value = "Название блюда";
                 sheet.Cell(1, 2).Value = "Цена блюда";
@@ -68,30 +68,30 @@ namespace DinerDataBaseImplement.Implements
                 sheet.Cell(1, 4).Value = "Количество";
                 sheet.Row(1).Style.Font.SetBold();
                 row = 2;
-                foreach (var Snack in backUp.Snacks)
+                foreach (var snack in backUp.Snacks)
                 {
-                    sheet.Cell(row, 1).Value = Snack.SnackName;
-                    sheet.Cell(row, 2).Value = Snack.Price;
+                    sheet.Cell(row, 1).Value = snack.SnackName;
+                    sheet.Cell(row, 2).Value = snack.Price;
                     sheet.Cell(row, 3).Value = backUp.SnackComponents.FirstOrDefault(x =>
-                    x.SnackId == Snack.Id)
+                    x.SnackId == snack.Id)
                     ?.Component.ComponentName;
                     sheet.Cell(row, 4).Value = backUp.SnackComponents.FirstOrDefault(x =>
-                    x.SnackId == Snack.Id)
+                    x.SnackId == snack.Id)
                     ?.Count;
                     row++;
-                    var SnackComponents = backUp.SnackComponents.Where(x => x.SnackId
-                    == Snack.Id).ToList();
+                    var snackComponents = backUp.SnackComponents.Where(x => x.SnackId
+                    == snack.Id).ToList();
 
-                    foreach (var SnackComponent in SnackComponents.Skip(1))
+                    foreach (var snackComponent in snackComponents.Skip(1))
                     {
-                        sheet.Cell(row, 3).Value = SnackComponent.Component.ComponentName;
-                        sheet.Cell(row, 4).Value = SnackComponent.Count;
+                        sheet.Cell(row, 3).Value = snackComponent.Component.ComponentName;
+                        sheet.Cell(row, 4).Value = snackComponent.Count;
                         row++;
                     }
                 }
 
                 //Первый лист заказанных блюд
-                sheet = compile.Worksheets.Add("Блюда клиентов");
+                sheet = workbook.Worksheets.Add("Блюда клиентов");
 
                 sheet.Cell(1, 1).Value = "Заказчик";
                 sheet.Cell(1, 2).Value = "Сотрудник, принявщий и обработавший заказ";
@@ -133,7 +133,7 @@ namespace DinerDataBaseImplement.Implements
                     row++;
                 }
 
-                compile.SaveAs(Path.Combine(filePath, "Backup.xlsx"));
+                workbook.SaveAs(Path.Combine(filePath, "Backup.xlsx"));
 
                 dirInfo.Add(Path.Combine(filePath, "Backup.xlsx"));
             }
@@ -147,7 +147,7 @@ namespace DinerDataBaseImplement.Implements
 
             try
             {
-                var entity = System.Text.Json.JsonSerializer.Deserialize<BackUpSave>(text);
+                var entity = JsonSerializer.Deserialize<BackUpSave>(text);
                 using (var transaction = Context.Database.BeginTransaction())
                 {
                     // Id в копии -> Id в базе: записи получают новые Id, а уже имеющиеся не дублируются
@@ -175,18 +175,18 @@ namespace DinerDataBaseImplement.Implements
                         Context.SaveChanges();
                         clientIds[client.Id] = newClient.Id;
                     }
-                    foreach (var impementer in entity.Implementers)
+                    foreach (var implementer in entity.Implementers)
                     {
-                        var newImplementer = Context.Implementers.FirstOrDefault(x => x.ImplementerFIO == impementer.ImplementerFIO && x.Password == impementer.Password)
+                        var newImplementer = Context.Implementers.FirstOrDefault(x => x.ImplementerFIO == implementer.ImplementerFIO && x.Password == implementer.Password)
                             ?? Context.Implementers.Add(new Implementer
                         {
-                            ImplementerFIO = impementer.ImplementerFIO,
-                            Password = impementer.Password,
-                            Qualification = impementer.Qualification,
-                            WorkExperience = impementer.WorkExperience
+                            ImplementerFIO = implementer.ImplementerFIO,
+                            Password = implementer.Password,
+                            Qualification = implementer.Qualification,
+                            WorkExperience = implementer.WorkExperience
                         }).Entity;
                         Context.SaveChanges();
-                        implementerIds[impementer.Id] = newImplementer.Id;
+                        implementerIds[implementer.Id] = newImplementer.Id;
                     }
                     foreach (var snack in entity.Snacks)
                     {
@@ -197,7 +197,7 @@ namespace DinerDataBaseImplement.Implements
                             continue;
                         }
 
-                        Snack _Snack = new()
+                        Snack newSnack = new()
                         {
                             // как в SnackStorage.Insert, который задаёт Id сам
                             Id = Context.Snacks.Select(x => x.Id).DefaultIfEmpty().Max() + 1,
@@ -205,16 +205,16 @@ namespace DinerDataBaseImplement.Implements
                             Price = snack.Price
                         };
 
-                        Context.Snacks.Add(_Snack);
+                        Context.Snacks.Add(newSnack);
                         Context.SaveChanges();
-                        snackIds[snack.Id] = _Snack.Id;
+                        snackIds[snack.Id] = newSnack.Id;
 
                         foreach (var component in snack.Components)
                         {
                             Context.SnackComponents.Add(new SnackComponent
                             {
                                 ComponentId = componentIds[component.Component.Id],
-                                SnackId = _Snack.Id,
+                                SnackId = newSnack.Id,
                                 Count = component.Count
                             });
                             Context.SaveChanges();
