@@ -54,13 +54,13 @@ namespace DinerDataBaseImplement.Implements
         public SnackViewModel? Insert(SnackBindingModel model)
         {
             using var context = new DinerDatabase();
-            int allSnack = context.Snacks.Select(x => x.Id).DefaultIfEmpty().Max();
+            int maxSnackId = context.Snacks.Select(x => x.Id).DefaultIfEmpty().Max();
             if (!context.Components.Any(x => model.SnackComponents.Keys.Contains(x.Id)))
             {
                 return null;
             }
 
-            model.Id = allSnack + 1;
+            model.Id = maxSnackId + 1;
             Snack newSnack = Snack.Create(context, model);
             context.Snacks.Add(newSnack);
             context.SaveChanges();

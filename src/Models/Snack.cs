@@ -100,13 +100,13 @@ namespace DinerDataBaseImplement.Models
                 context.SaveChanges();
             }
 
-            var _snack = context.Snacks.First(x => x.Id == Id);
+            var snack = context.Snacks.First(x => x.Id == Id);
 
             foreach (var pc in model.SnackComponents)
             {
                 context.SnackComponents.Add(new SnackComponent
                 {
-                    Snack = _snack,
+                    Snack = snack,
                     Component = context.Components.First(x => x.Id == pc.Key),
                     Count = pc.Value.Item2
                 });
