@@ -10,18 +10,16 @@ namespace DinerDataBaseImplement
         public int Priority => 2;
         public void RegisterServices()
         {
-            {
-                var _dependencyManager = DependencyManager.Instance;
-                _dependencyManager.RegisterType<IClientStorage, ClientStorage>();
-                _dependencyManager.RegisterType<IComponentStorage, ComponentStorage>();
-                _dependencyManager.RegisterType<IImplementerStorage, ImplementerStorage>();
-                _dependencyManager.RegisterType<IMessageInfoStorage, MessageInfoStorage>();
-                _dependencyManager.RegisterType<IOrderStorage, OrderStorage>();
-                _dependencyManager.RegisterType<ISnackStorage, SnackStorage>();
-                _dependencyManager.RegisterType<IBackUpInfo, BackUpInfo>();
-                using var context = new DinerDatabase();
-                context.Database.EnsureCreated();
-            }
+            var dependencyManager = DependencyManager.Instance;
+            dependencyManager.RegisterType<IClientStorage, ClientStorage>();
+            dependencyManager.RegisterType<IComponentStorage, ComponentStorage>();
+            dependencyManager.RegisterType<IImplementerStorage, ImplementerStorage>();
+            dependencyManager.RegisterType<IMessageInfoStorage, MessageInfoStorage>();
+            dependencyManager.RegisterType<IOrderStorage, OrderStorage>();
+            dependencyManager.RegisterType<ISnackStorage, SnackStorage>();
+            dependencyManager.RegisterType<IBackUpInfo, BackUpInfo>();
+            using var context = new DinerDatabase();
+            context.Database.EnsureCreated();
         }
     }
 }
